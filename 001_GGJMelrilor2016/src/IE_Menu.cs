@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class IE_Menu : MonoBehaviour {
+
+	public void Clicked(){
+		Application.LoadLevel (1);
+	}
+
+}

@@ -1,0 +1,22 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class IE_MuzzleFlashParticle : MonoBehaviour
+{
+    public Transform t_OriginalParent;
+    public float f_WaitTime;
+
+
+    void OnEnable()
+    {
+        StartCoroutine(IEWait());
+    }
+
+    IEnumerator IEWait()
+    {
+        yield return new WaitForSeconds(f_WaitTime);
+        transform.parent = t_OriginalParent;
+        gameObject.SetActive(false);
+    }
+}
