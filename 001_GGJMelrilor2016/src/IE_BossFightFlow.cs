@@ -27,6 +27,7 @@ public class IE_BossFightFlow : MonoBehaviour {
 		_SkillCanvas.LockImage (3);
 		_SkillCanvas.LockImage(4);
 		_SkillCanvas.LockImage(5);
+		StartCoroutine (Flow ());
 	}
 
 	IEnumerator Flow(){

@@ -8,6 +8,7 @@ public class IE_EnemyDieExplosion : MonoBehaviour
 
 	void OnEnable () 
 	{
+		StartCoroutine(Wait());
 	}
 	
 	IEnumerator Wait()

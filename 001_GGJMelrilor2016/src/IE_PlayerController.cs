@@ -72,6 +72,7 @@ public class IE_PlayerController : MonoBehaviour {
 			{
 				b_JumpToggle = false;
 				_CurrentAirState = PlayerAirState.OnGround;
+				_BobManager2.JumpStatus(false);
 			}
 
 			moveDirection = new Vector3 (Input.GetAxis ("Horizontal"), 0, Input.GetAxis ("Vertical"));
