@@ -19,6 +19,27 @@ public abstract class Fresh : IDisposable
 		Host.LoadLevel(level);
 	}
 
+	// Down for one frame, then up for one.
+	protected static void Press(params KeyCode[] keys)
+	{
+		Hold(0, keys);
+		Host.Frame();
+	}
+
+	protected static void Hold(float seconds, params KeyCode[] keys)
+	{
+		foreach (KeyCode key in keys)
+		{
+			Host.SetKey(key, true);
+		}
+		Host.Frame();
+		Host.Run(seconds);
+		foreach (KeyCode key in keys)
+		{
+			Host.SetKey(key, false);
+		}
+	}
+
 	public void Dispose()
 	{
 		Host.Reset();
