@@ -218,7 +218,7 @@ public class IE_DroneAI : MonoBehaviour {
                 if (i_CurrentBuleltCount > 0) {
                     CastRay();
                 } else {
-                    StartCoroutine(IEReload());
+                    co_Reload = StartCoroutine(IEReload());
                 }
             }
         }

@@ -132,7 +132,7 @@ public class IE_Enemy : MonoBehaviour
 		
 		if(anim_Target!=null)
 		{
-			anim_Target.SetTrigger(s_GrabbedTrigger);
+			anim_Target.SetTrigger(s_PulledTrigger);
 		}
 		ReadyToPull();
 	}

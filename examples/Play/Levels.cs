@@ -192,7 +192,7 @@ public static class Levels
 		GameObject cam = Make("Main Camera", head.transform, Vector3.zero, typeof(Camera), typeof(AudioSource), typeof(CC_Sharpen), typeof(CC_Grayscale));
 		rig.cameraAnimator = cam.AddComponent<Animator>();
 		controller._BobManager = Bob(cam, 0.5f);
-		rig.hands = Make("Hands", cam.transform, new Vector3(0, -0.3f, 0.4f));
+		rig.hands = Make("Hands", Make("Hands Offset", cam.transform, new Vector3(0, -0.3f, 0.4f)).transform, Vector3.zero);
 		controller._BobManager2 = Bob(rig.hands, 1);
 		Transform arms = Make("Arms", rig.hands.transform, Vector3.zero).transform;
 		IS_WeaponSway sway = rig.hands.AddComponent<IS_WeaponSway>();
@@ -427,6 +427,7 @@ public static class Levels
 		enemy.b_Freezable = true;
 		enemy.anim_Target = go.GetComponent<Animator>();
 		enemy.s_GrabbedTrigger = "Grabbed";
+		enemy.s_PulledTrigger = "Pulled";
 		enemy._ParticleObjectPooler = rig.particles;
 		enemy.t_ParticleCastPosition = go.transform;
 		enemy.go_PullExplodeParticle = Off(Make(name + " Pull Explosion", go.transform, center));

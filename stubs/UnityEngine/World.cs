@@ -196,8 +196,8 @@ namespace UnityEngine
 				}
 				tFar = Math.Min(tFar, t2);
 			}
-			// tNear < 0: the ray starts inside the box and does not hit it.
-			return tNear >= 0 && tNear <= tFar;
+			// tNear <= 0: the ray starts inside the box or on its surface and does not hit it.
+			return tNear > 0 && tNear <= tFar;
 		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius)
