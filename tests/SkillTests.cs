@@ -187,6 +187,24 @@ public class SkillTests : Fresh
 	}
 
 	[Fact]
+	public void PulledEnemySetToStretchIsStretchedBeforeItDies()
+	{
+		Start2();
+		WalkTo(22);
+		IE_Enemy spiritual = Levels.Get<IE_Enemy>("Spiritual");
+		spiritual.b_Stretch = true;
+		Ready(KeyCode.Alpha2);
+		Click();
+		Host.Run(1.8f);
+		Assert.True(spiritual.go_PullExplodeParticle.activeSelf);
+		Assert.Null(spiritual.transform.parent);
+		Assert.Equal(100, spiritual.f_Health);
+		Host.Run(3.6f);
+		Assert.True(spiritual.go_ToCloseRendererAs.transform.localScale == new Vector3(0.4f, 1, 0.4f));
+		Assert.True(spiritual.f_Health < 0);
+	}
+
+	[Fact]
 	public void FreezeTimeRunsAtAFifthThenAtOneAndFreesTheAttackAfterTheWait()
 	{
 		Start2();
