@@ -541,6 +541,7 @@ public static class Levels
 		enable._Canvas = rig.skillCanvas;
 		enable._TextViewer = rig.message;
 		enable.as_This = go.GetComponent<AudioSource>();
+		enable.as_This.clip = AudioClip.Create(name, 44100 * 3, 1, 44100, false);
 		enable.b_IsSecond = second;
 		return enable;
 	}
@@ -610,6 +611,7 @@ public static class Levels
 		initial.cam_This = introCam.GetComponent<Camera>();
 		initial._TextViewer = rig.message;
 		initial.as_Sound2 = Make("Music", root, Vector3.zero).AddComponent<AudioSource>();
+		initial.as_Sound2.clip = AudioClip.Create("Music", 44100 * 60, 1, 44100, false);
 		Animator introAnimator = introCam.AddComponent<Animator>();
 		Host.TieEntryEvent(introAnimator, 0.5f, "CastSound");
 		Host.TieEntryEvent(introAnimator, 1, "ShowText");

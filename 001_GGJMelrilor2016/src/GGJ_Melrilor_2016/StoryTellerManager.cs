@@ -54,15 +54,15 @@ namespace GGJ_Melrilor_2016
         }
 
         public bool PlayNextStory(Action doAfter) {
-            m_currentStoryIndex++;
-
-            if (m_currentStoryIndex >= m_stories.Length) {
-                return false;
-            }
-
             if (m_tellerCoroutine != null) {
                 // Currently playing another story.
                 // You must wait for this story part to finish it's job.
+                return false;
+            }
+
+            m_currentStoryIndex++;
+
+            if (m_currentStoryIndex >= m_stories.Length) {
                 return false;
             }
 
