@@ -122,7 +122,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -222,7 +221,6 @@ namespace UnityEngine
 		public float speed = 3.5f;
 		public bool updateRotation = true;
 
-		public Vector3 destination { get { return m_HasDestination ? m_Destination : transform.position; } set { SetDestination(value); } }
 		public float remainingDistance { get { return m_HasDestination ? Vector3.Distance(transform.position, m_Destination) : 0; } }
 
 		public bool SetDestination(Vector3 target)
@@ -254,7 +252,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		static readonly Dictionary<string, int> s_Hashes = new Dictionary<string, int>();
-		static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
 
 		readonly Dictionary<int, bool> m_Params = new Dictionary<int, bool>();
 		internal readonly List<(int hash, float delay, string function)> m_Ties = new List<(int, float, string)>();
@@ -273,15 +270,8 @@ namespace UnityEngine
 				}
 				hash = (int)h;
 				s_Hashes[name] = hash;
-				s_Names[hash] = name;
 			}
 			return hash;
-		}
-
-		internal static string HashToName(int hash)
-		{
-			string name;
-			return s_Names.TryGetValue(hash, out name) ? name : hash.ToString();
 		}
 
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
@@ -347,7 +337,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return Host.s_Time < m_PlayEnd || Host.s_Time < m_OneShotEnd; } }
 
 		public void Play() { m_PlayEnd = clip != null ? Host.s_Time + clip.length : double.NegativeInfinity; }
-		public void Stop() { m_PlayEnd = m_OneShotEnd = double.NegativeInfinity; }
 
 		public void PlayOneShot(AudioClip oneShot)
 		{
@@ -365,13 +354,6 @@ namespace UnityEngine
 
 		public Material() {}
 
-		public Material(Material source)
-		{
-			name = source.name;
-			m_Floats = new Dictionary<string, float>(source.m_Floats);
-			m_Colors = new Dictionary<string, Color>(source.m_Colors);
-		}
-
 		public float GetFloat(string name) { float v; return m_Floats.TryGetValue(name, out v) ? v : 0; }
 		public void SetFloat(string name, float value) { m_Floats[name] = value; }
 		public Color GetColor(string name) { Color v; return m_Colors.TryGetValue(name, out v) ? v : new Color(0, 0, 0, 0); }
@@ -387,8 +369,6 @@ namespace UnityEngine
 		public Material material { get { return m_Material ?? (m_Material = new Material()); } set { m_Material = value; } }
 	}
 
-	public class MeshRenderer : Renderer {}
-
 	public class Light : Behaviour
 	{
 		public Color color = Color.white;
@@ -396,11 +376,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; } = true;
-		public bool isStopped { get { return !isPlaying; } }
-
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Stop() {}
 	}
 
 	public class Camera : Behaviour
@@ -409,19 +385,11 @@ namespace UnityEngine
 		public Ray ViewportPointToRay(Vector3 position) { return new Ray(transform.position, transform.forward); }
 	}
 
-	public class Texture : Object
-	{
-		public int width { get; protected set; }
-		public int height { get; protected set; }
-	}
+	public class Texture : Object {}
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height) {}
 	}
 
 	public class CanvasGroup : Component
