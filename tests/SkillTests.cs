@@ -86,7 +86,12 @@ public class SkillTests : Fresh
 		Host.Run(1);
 		Assert.False(On("Pull"));
 		WalkTo(17);
-		Ready(KeyCode.Alpha1);
+		Press(KeyCode.Alpha1);
+		Host.Run(0.2f);
+		Press(KeyCode.Alpha4);
+		Host.Run(1.1f);
+		Assert.Same(hands._Dep1, hands._CurrentDeployable);
+		Assert.False(On("Mini Rockets"));
 		Press(KeyCode.Alpha1);
 		Assert.False(Level.b_OnSwitch);
 		Click();

@@ -65,6 +65,7 @@ public class IE_Deployable : MonoBehaviour {
 	/// </summary>
 	IEnumerator IEDeploy()
 	{
+		IE_LevelManager.instance.b_OnSwitch = true;
 		if (_HandsController._CurrentDeployable != null)
 		{
 			_HandsController._CurrentDeployable.Undeploy ();
@@ -75,8 +76,8 @@ public class IE_Deployable : MonoBehaviour {
 		anim_This.SetTrigger (i_Deploy);
 		
 		yield return new WaitForSeconds (f_DeployTime);
-		// Clears the flag IEUndeploy set, so number keys work again only after the new skill is
-		// fully out.
+		// Clears the flag set when the deploy started, so number keys work again only after the new
+		// skill is fully out.
 		IE_LevelManager.instance.b_OnSwitch = false;
 		
 		_HandsController._CurrentDeployable = this;

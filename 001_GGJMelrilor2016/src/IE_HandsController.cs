@@ -52,8 +52,8 @@ public class IE_HandsController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Deploying over a current skill sets b_OnSwitch before the next key is tested, so a second
-	/// key in the same frame is ignored. With no current skill, both would start.
+	/// Deploying sets b_OnSwitch before the next key is tested, so a second key in the same frame
+	/// is ignored.
 	/// </summary>
 	void Update()
 	{
