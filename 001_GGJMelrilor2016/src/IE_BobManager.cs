@@ -127,8 +127,8 @@ public class IE_BobManager : MonoBehaviour {
 		if(f_LerpSpeed < f_LerpSpeedTopLimit){
 			f_LerpSpeed += Time.deltaTime * f_LerpSpeedAcceleration;
 		}
-		t_ThisTransform.localPosition = Vector3.SmoothDamp(t_ThisTransform.localPosition, v3_Pos, ref v3_Ref, f_LerpSpeed);
-		t_ThisTransform.localRotation = Quaternion.Slerp(t_ThisTransform.localRotation, Quaternion.Euler(v3_OrigEul), Time.deltaTime * f_LerpSpeedTopLimit);
+		t_ThisTransform.localPosition = Vector3.SmoothDamp(t_ThisTransform.localPosition, v3_Pos, ref v3_Ref, f_LerpSpeedTopLimit);
+		t_ThisTransform.localRotation = Quaternion.Slerp(t_ThisTransform.localRotation, Quaternion.Euler(v3_OrigEul), Time.deltaTime * f_LerpSpeed);
 	}
 
 	Vector3 v3_Ref;
@@ -219,8 +219,11 @@ public class IE_BobManager : MonoBehaviour {
 	}
 
 	public void Reset(){
-		if(b_JumpFinished && co_Reset != null)
-			StopCoroutine(co_Reset);
+		if(b_JumpFinished){
+			if(co_Reset != null)
+				StopCoroutine(co_Reset);
+			co_Reset = StartCoroutine(IEReset());
+		}
 	}
 
 	IEnumerator IEReset(){

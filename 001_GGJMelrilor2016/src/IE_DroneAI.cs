@@ -88,6 +88,7 @@ public class IE_DroneAI : MonoBehaviour {
         // The agent only moves the drone. Rotation comes from LookAt in Update and from the hack
         // spin, so the agent must not rotate it too.
         _Agent.updateRotation = false;
+        co_Reload = null;
         co_RandomWaitMove = StartCoroutine(RandomWait());
     }
 
@@ -115,16 +116,19 @@ public class IE_DroneAI : MonoBehaviour {
         // are requested.
         StopCoroutine(co_RandomWaitMove);
         var rand = Random.Range(f_HackedTimeMin, f_HackedTimeMax);
+        var zAmount = f_RotationZRandAmount;
+        var zSpeed = f_RotationZRandSpeed;
         co_ChangeeMaterial = StartCoroutine(ChangeMaterial());
         while(rand > 0f) {
             rand -= Time.deltaTime;
-            if (rand % 1f < 1f) {
-                f_RotationZRandAmount = Random.Range(-f_RotationZRandAmount, f_RotationZRandAmount);
-                f_RotationZRandSpeed = Random.Range(-f_RotationZRandSpeed, f_RotationZRandSpeed);
+            // A new Z wobble once a second, each time from the set range.
+            if (rand % 1f < Time.deltaTime) {
+                zAmount = Random.Range(-f_RotationZRandAmount, f_RotationZRandAmount);
+                zSpeed = Random.Range(-f_RotationZRandSpeed, f_RotationZRandSpeed);
             }
             // Y turns at f_RotationYSpeed degrees per second. X and Z get a sine wobble added each
             // frame.
-            t_ThisTransform.localEulerAngles += new Vector3(Mathf.Sin(Time.time * f_RotationXSpeed) * f_RotationXAmount, f_RotationYSpeed * Time.deltaTime, Mathf.Sin(Time.time * f_RotationZRandSpeed) * f_RotationZRandAmount);
+            t_ThisTransform.localEulerAngles += new Vector3(Mathf.Sin(Time.time * f_RotationXSpeed) * f_RotationXAmount, f_RotationYSpeed * Time.deltaTime, Mathf.Sin(Time.time * zSpeed) * zAmount);
             yield return null;
         }
         GetComponent<IE_Enemy>().Damaged(999f);//Destory the enmey
@@ -135,7 +139,7 @@ public class IE_DroneAI : MonoBehaviour {
         int i = 0;
         var time = f_HackedTimeMax;
         while(time > 0f) {
-            time -= Time.deltaTime * f_HackedTimeMax;
+            time -= f_MaterialChangeTime;
             // Colours alternate red and green every f_MaterialChangeTime seconds. Every renderer
             // sharing this material instance flashes too.
             if(i == 0) {
@@ -183,7 +187,7 @@ public class IE_DroneAI : MonoBehaviour {
             transform.LookAt(t_Player);
             // While b_CanKeepMoving is false, arrival is not checked, so the drone holds its spot.
             if (b_CheckReach && b_CanKeepMoving) {
-                if (_Agent.remainingDistance < 0.25f) {
+                if (!_Agent.pathPending && _Agent.remainingDistance < 0.25f) {
                     b_CheckReach = false;
                     if (_PositionType == PositionType.Upper) {
                         // The spot is put back into the shared list before CallDestination, so the
@@ -200,7 +204,7 @@ public class IE_DroneAI : MonoBehaviour {
         RaycastHit hit;
         // Line of sight needs the first collider hit on the way to the player to be tagged Player.
         // Anything in between blocks fire.
-        if (Physics.Raycast(t_ThisTransform.position, t_Player.position - t_ThisTransform.position, out hit)) {
+        if (Physics.Raycast(t_ThisTransform.position, t_Player.position - t_ThisTransform.position, out hit, Mathf.Infinity, ~lm_ExcludeLayers)) {
             if (hit.collider.CompareTag("Player")) {
                 b_RayChecks = true;
             } else {
@@ -217,7 +221,7 @@ public class IE_DroneAI : MonoBehaviour {
                 f_LastTime = Time.time;
                 if (i_CurrentBuleltCount > 0) {
                     CastRay();
-                } else {
+                } else if (co_Reload == null) {
                     co_Reload = StartCoroutine(IEReload());
                 }
             }
@@ -227,6 +231,7 @@ public class IE_DroneAI : MonoBehaviour {
     private IEnumerator IEReload() {
         yield return new WaitForSeconds(f_ReloadTime);
         i_CurrentBuleltCount = i_BulletsInOneClip;
+        co_Reload = null;
     }
 
     private void CastRay() {

@@ -7,8 +7,8 @@ public class IE_OpenAITrigger : MonoBehaviour {
 	void OnTriggerEnter(Collider c){
 		if (c.CompareTag ("Player")) {
 			go_ToOpen.SetActive (true);
+			gameObject.SetActive (false);
 		}
-		gameObject.SetActive (false);
 	}
 
 }

@@ -84,6 +84,7 @@ public class IE_Restorer : MonoBehaviour
 
                 if (b_Dissolve)
                 {
+                    mat_Dissolve = new Material(mat_Dissolve);
                     rend.material = mat_Dissolve;
                     StartCoroutine(Dissolve());
                 }

@@ -76,7 +76,7 @@ public class IE_SkillTeleport : MonoBehaviour {
         Ray ray = cam_RaycastCamera.ViewportPointToRay ( new Vector3 ( 0.5f, 0.5f, 0 ) );
         RaycastHit hit;
 
-        if ( Physics.Raycast ( ray, out hit, f_RaycastDistance ) ) {            
+        if ( Physics.Raycast ( ray, out hit, f_RaycastDistance, lm_IncludeLayers ) ) {            
             Teleport ( hit );
         } else {
             IE_LevelManager.instance.b_InAttack = false;
@@ -124,7 +124,7 @@ public class IE_SkillTeleport : MonoBehaviour {
             offsetInsideThe += f_TeleportZOffset;
         }
         t_Player.position = new Vector3 ( hit.point.x, ( hit.point.y + ( cc_Player.height / 2 ) ), offsetInsideThe );
-        StartCoroutine ( IECooldown () );
+        StartCoroutine ( IEWait () );
     }
 
     IEnumerator IEWait () {

@@ -91,7 +91,7 @@ public class IE_SpiritualAI : MonoBehaviour
 		transform.LookAt(new Vector3(t_Player.position.x,t_ThisTransform.position.y,t_Player.position.z));
 		if(b_CheckReach && b_CanKeepMoving)
 		{
-			if(_Agent.remainingDistance<0.25f)
+			if(!_Agent.pathPending && _Agent.remainingDistance<0.25f)
 			{
 				b_CheckReach=false;
 				_RandomPositions._DownPositions.Add(t_AvaliableDownPos);
@@ -102,7 +102,7 @@ public class IE_SpiritualAI : MonoBehaviour
 		RaycastHit hit;
 		Vector3 dir=t_ThisTransform.position;
 		Vector3 dest=t_Player.position-t_ThisTransform.position;
-		if(Physics.Raycast(dir, dest,out hit))
+		if(Physics.Raycast(dir, dest,out hit,Mathf.Infinity,~lm_ExcludeLayers))
 		{
 			if(hit.collider.CompareTag("Player"))
 			{

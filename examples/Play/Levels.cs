@@ -167,6 +167,7 @@ public static class Levels
 		bob.f_JumpFinishMultiplier = 1;
 		bob.f_JumpFinishSpeed1 = 4;
 		bob.f_ReturnNeutralSpeed = 2;
+		bob.f_ResetSpeed = 4;
 		return bob;
 	}
 
@@ -373,6 +374,7 @@ public static class Levels
 		teleport._PlayerController = controller;
 		teleport.f_CastRate = 0.5f;
 		teleport.f_NeededPower = 30;
+		teleport.b_UseCooldown = true;
 		teleport.f_CooldownTime = 0.5f;
 		teleport.f_TeleportZOffset = 1;
 		teleport.anim_Hands = rig.arms[4];
@@ -380,6 +382,7 @@ public static class Levels
 		teleport.anim_Cam = rig.cameraAnimator;
 		teleport.s_AttackTagCam = "Teleport";
 		teleport.f_RaycastDistance = 30;
+		teleport.lm_IncludeLayers = Everything;
 		teleport.cam_RaycastCamera = camera;
 		rig.arms[4].gameObject.AddComponent<IE_ArmsTeleportEvent>()._TP = teleport;
 		Host.TieEvent(rig.arms[4], "Attack", 0.3f, "Teleport");

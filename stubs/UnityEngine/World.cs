@@ -221,18 +221,23 @@ namespace UnityEngine
 		public float speed = 3.5f;
 		public bool updateRotation = true;
 
+		// Set by SetDestination; the path is ready at the agent's next step.
+		public bool pathPending { get; private set; }
+
 		public float remainingDistance { get { return m_HasDestination ? Vector3.Distance(transform.position, m_Destination) : 0; } }
 
 		public bool SetDestination(Vector3 target)
 		{
 			m_Destination = target;
 			m_HasDestination = true;
+			pathPending = true;
 			return true;
 		}
 
 		// Straight toward the destination at speed, not past it; turns to face the way when updateRotation.
 		internal void Step()
 		{
+			pathPending = false;
 			if (!m_HasDestination)
 			{
 				return;
@@ -353,6 +358,7 @@ namespace UnityEngine
 		readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 
 		public Material() {}
+		public Material(Material source) { m_Floats = new Dictionary<string, float>(source.m_Floats); m_Colors = new Dictionary<string, Color>(source.m_Colors); }
 
 		public float GetFloat(string name) { float v; return m_Floats.TryGetValue(name, out v) ? v : 0; }
 		public void SetFloat(string name, float value) { m_Floats[name] = value; }

@@ -111,6 +111,9 @@ namespace GGJ_Melrilor_2016
 
                 yield return null;
             }
+            Color finalColor = m_screenFaderUI.color;
+            finalColor.a = 0.0f;
+            m_screenFaderUI.color = finalColor;
 
             // Animation is complete
             m_screenFadeAnimCoroutine = null;
@@ -151,6 +154,9 @@ namespace GGJ_Melrilor_2016
 
                 yield return null;
             }
+            Color finalColor = m_screenFaderUI.color;
+            finalColor.a = 1.0f;
+            m_screenFaderUI.color = finalColor;
 
             // Animation is complete
             m_screenFadeAnimCoroutine = null;
