@@ -171,6 +171,7 @@ public class EnemyTests : Fresh
 		Assert.Equal(new[] { 5, 2 }, Fire(3));
 		Assert.Equal(new[] { 0, 0 }, Fire(1.7f));
 		Assert.Equal(new[] { 2, 1 }, Fire(0.8f));
+		Assert.Equal(3, Fire(2.2f)[0]);
 	}
 
 	[Fact]
@@ -183,9 +184,14 @@ public class EnemyTests : Fresh
 		Host.Run(4.5f);
 		Assert.Equal(100, Health());
 		Assert.False(Levels.Named["Magic 0"].activeSelf);
-		wall.SetActive(false);
-		Host.Run(1);
+		wall.layer = 8;
+		Levels.Get<IE_DroneAI>("Drone").lm_ExcludeLayers = Levels.Get<IE_SpiritualAI>("Spiritual").lm_ExcludeLayers = 1 << 8;
+		for (int f = 0; f < 60 && !Levels.Named["Magic 0"].activeSelf; f++)
+		{
+			Host.Frame();
+		}
 		Assert.True(Health() < 100);
+		Assert.True(Levels.Named["Magic 0"].activeSelf);
 	}
 
 	[Fact]

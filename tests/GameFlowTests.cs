@@ -311,6 +311,8 @@ public class GameFlowTests : Fresh
 		Hold(0.5f, KeyCode.S);
 		Hold(0.5f, KeyCode.W);
 		Assert.NotEmpty(Levels.Get<Text>("Message").text);
+		Hold(1, KeyCode.W);
+		Assert.True(Levels.Named["AI Group"].activeSelf);
 		Load(3);
 		crate = new GameObject("Crate").AddComponent<BoxCollider>();
 		crate.center = new Vector3(0, 1, 5);

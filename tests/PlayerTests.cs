@@ -45,6 +45,11 @@ public class PlayerTests : Fresh
 		Assert.Equal(16.2f, player.position.z, 2);
 		Assert.InRange(walk, 0.008f, 0.015f);
 		Assert.InRange(run, 0.017f, 0.025f);
+		Transform cam = T("Main Camera");
+		Levels.Get<IE_BobManager>("Main Camera").Reset();
+		Host.Run(0.3f);
+		Assert.Equal(0, cam.localPosition.magnitude, 4);
+		Assert.Equal(1, Quaternion.Dot(Quaternion.identity, cam.localRotation), 4);
 		Host.Run(0.5f);
 		Press(KeyCode.Space);
 		Host.Run(0.4f);

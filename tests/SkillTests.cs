@@ -259,8 +259,14 @@ public class SkillTests : Fresh
 		WalkTo(17);
 		float z = Player.position.z;
 		Ready(KeyCode.Alpha5);
-		// 10 degrees down: the floor about 10.2 away
+		// 10 degrees down: the floor about 10.2 away, past a crate on a layer left out
 		Aim(turn, -5);
+		Transform cam = Levels.Named["Main Camera"].transform;
+		GameObject crate = new GameObject("Crate");
+		crate.layer = 8;
+		crate.transform.position = cam.position + cam.forward * 5;
+		crate.AddComponent<BoxCollider>();
+		Levels.Get<IE_SkillTeleport>("Teleport").lm_IncludeLayers = Levels.Everything & ~(1 << 8);
 		Click();
 		Host.Run(0.4f);
 		Assert.InRange(way * (Player.position.z - z), 9, 9.4f);

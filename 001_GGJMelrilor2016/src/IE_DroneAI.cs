@@ -202,8 +202,8 @@ public class IE_DroneAI : MonoBehaviour {
         }
         //Fire
         RaycastHit hit;
-        // Line of sight needs the first collider hit on the way to the player to be tagged Player.
-        // Anything in between blocks fire.
+        // Line of sight needs the first collider hit on the way to the player, outside the layers
+        // in lm_ExcludeLayers, to be tagged Player. Anything else in between blocks fire.
         if (Physics.Raycast(t_ThisTransform.position, t_Player.position - t_ThisTransform.position, out hit, Mathf.Infinity, ~lm_ExcludeLayers)) {
             if (hit.collider.CompareTag("Player")) {
                 b_RayChecks = true;
@@ -256,7 +256,7 @@ public class IE_DroneAI : MonoBehaviour {
             // A hacked drone fires along its spinning forward axis, not at the player.
             dir = t_ThisTransform.forward;
         }
-        if (Physics.Raycast(orgin, dir, out hit)) {
+        if (Physics.Raycast(orgin, dir, out hit, Mathf.Infinity, ~lm_ExcludeLayers)) {
             // The counter only advances on shots that hit something. With frequency 3 the first
             // tracer shows on the 4th hit, then on every 3rd hit after that.
             if (i_TracerCounter == i_TracerFrequency) {
