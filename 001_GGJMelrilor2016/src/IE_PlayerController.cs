@@ -136,8 +136,8 @@ public class IE_PlayerController : MonoBehaviour {
 		{
 			return false;
 		}
-		Vector3 f_Change = t_ThisTransform.position - v3_LastPos;
+		Vector3 v3_Change = t_ThisTransform.position - v3_LastPos;
 		v3_LastPos = t_ThisTransform.position;
-		return f_Change.magnitude / Time.deltaTime > 0.001;
+		return v3_Change.magnitude / Time.deltaTime > 0.001;
 	}
 }

@@ -117,13 +117,13 @@ public class IE_SkillTeleport : MonoBehaviour {
             anim_Cam.SetTrigger ( i_AnimAttackCamHash );
         }
 
-        float offsetInsideThe = hit.point.z;
-        if ( offsetInsideThe - t_Player.position.z > 0 ) {
-            offsetInsideThe -= f_TeleportZOffset;
+        float targetZ = hit.point.z;
+        if ( targetZ - t_Player.position.z > 0 ) {
+            targetZ -= f_TeleportZOffset;
         } else {
-            offsetInsideThe += f_TeleportZOffset;
+            targetZ += f_TeleportZOffset;
         }
-        t_Player.position = new Vector3 ( hit.point.x, ( hit.point.y + ( cc_Player.height / 2 ) ), offsetInsideThe );
+        t_Player.position = new Vector3 ( hit.point.x, ( hit.point.y + ( cc_Player.height / 2 ) ), targetZ );
         StartCoroutine ( IEWait () );
     }
 

@@ -100,9 +100,9 @@ public class IE_SpiritualAI : MonoBehaviour
 		}
 
 		RaycastHit hit;
-		Vector3 dir=t_ThisTransform.position;
-		Vector3 dest=t_Player.position-t_ThisTransform.position;
-		if(Physics.Raycast(dir, dest,out hit,Mathf.Infinity,~lm_ExcludeLayers))
+		Vector3 origin=t_ThisTransform.position;
+		Vector3 direction=t_Player.position-t_ThisTransform.position;
+		if(Physics.Raycast(origin, direction,out hit,Mathf.Infinity,~lm_ExcludeLayers))
 		{
 			if(hit.collider.CompareTag("Player"))
 			{
