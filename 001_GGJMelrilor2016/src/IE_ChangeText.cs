@@ -15,7 +15,6 @@ public class IE_ChangeText : MonoBehaviour {
 	IEnumerator AlphaAndShow(){
 		txt.text = "GGJ ritüdelimizi gerçekleştirmemize olanak tanıyan ve buna ortak olan bütün organizatör arkadaşlara ve katılımcı arkadaşlarımıza teşekkür ederiz.";
 		float i = 0;
-		float rate = f_FadeSpeed;
 		Color currentColor = txt.color;
 		while(i < 1){
 			i += Time.deltaTime * f_FadeSpeed;
@@ -26,7 +25,6 @@ public class IE_ChangeText : MonoBehaviour {
 		yield return new WaitForSeconds (5);
 
 		i = 0;
-		rate = f_FadeSpeed;
 		Color currentColor2 = txt.color;
 		while(i < 1){
 			i += Time.deltaTime * f_FadeSpeed;
@@ -39,7 +37,6 @@ public class IE_ChangeText : MonoBehaviour {
 		txt2.enabled = true;
 
 		i = 0;
-		rate = f_FadeSpeed;
 		Color currentColor3 = txt2.color;
 		while(i < 1){
 			i += Time.deltaTime * f_FadeSpeed;

@@ -34,13 +34,8 @@ public class IE_MagicProjectile : MonoBehaviour {
     }
 
     IEnumerator IEMoveTo () {
-        float i = 0.0f;
-        float rate = f_Speed;
-        Vector3 currentPos = t_ThisTransform.position;
-
         while ( true ) {
 
-            i += Time.deltaTime * f_Speed;
             t_ThisTransform.position += t_ThisTransform.forward * Time.deltaTime * f_Speed;
 
             yield return null;
@@ -60,7 +55,6 @@ public class IE_MagicProjectile : MonoBehaviour {
     }
 
     void CheckMaterialAndApplyParticle ( RaycastHit hit ) {
-        Quaternion quateAngle = Quaternion.FromToRotation ( Vector3.up, hit.normal );
         if ( hit.transform != null ) {
             if ( hit.transform.CompareTag ( "Player" ) ) {
                 IE_PlayerHealth.instance.PlayerDamaged ( Random.Range ( f_DamageMin, f_DamageMax ), 50 );

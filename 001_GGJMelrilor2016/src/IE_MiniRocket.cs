@@ -68,13 +68,8 @@ public class IE_MiniRocket : MonoBehaviour
 
     IEnumerator IEMoveTo(RaycastHit hit)
     {
-        float i = 0.0f;
-        float rate = f_Speed;
-        Vector3 currentPos = t_ThisTransform.position;
-
         while (true)
         {
-            i += Time.deltaTime * f_Speed;
             t_ThisTransform.position += t_ThisTransform.forward * Time.deltaTime * f_Speed;
             yield return null;
         }
@@ -83,8 +78,6 @@ public class IE_MiniRocket : MonoBehaviour
     IEnumerator IERotateTo()
     {
         float i = 0.0f;
-        float rate = f_RotateSpeed;
-        Quaternion q_This = t_ThisTransform.localRotation;
 
         while (i < 1.0f/f_RotateSpeed)
         {

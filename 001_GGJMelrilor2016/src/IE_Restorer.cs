@@ -102,7 +102,7 @@ public class IE_Restorer : MonoBehaviour
 
         float rate = f_DissolveSpeed;
         float currentDissolve = mat_Dissolve.GetFloat("_Amount");
-        float refFloat = mat_Dissolve.GetFloat("_Amount"); ;
+        float refFloat = mat_Dissolve.GetFloat("_Amount");
 
         mat_Dissolve.SetFloat("_Amount", 0.0f);
 

@@ -188,7 +188,6 @@ namespace GGJ_Melrilor_2016
         }
 
         private void PlayStoryPart(int index) {
-            StoryPart desiredStoryPart = m_storyParts[index];
             m_storyTextIndex = -1;
             PlayNextStoryText();
         }

@@ -91,7 +91,7 @@ namespace GGJ_Melrilor_2016
                 AudioClip partClip = part.clip;
 
                 if (part.startDelay > 0.0f) {
-                    yield return new WaitForSeconds((float)part.startDelay);
+                    yield return new WaitForSeconds(part.startDelay);
                 }
 
                 if (partClip != null) {
